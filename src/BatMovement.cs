@@ -59,10 +59,8 @@ public class BatMovement : MonoBehaviour {
         if (_continent)
         {
             Debug.Log("Image Target detected, spawning bats relative to it");
-            _bat_position = _continent.position;
-            // The image target's position is overwritten here, so bats spawn at the fixed
-            // _initialSpawnPoint with a random height.
-            _bat_position = _initialSpawnPoint;
+            // Spawns at _initialSpawnPoint from the image target, with a random height.
+            _bat_position = _continent.position + _initialSpawnPoint;
             
             _bat_position.y = Random.Range(_initialSpawnPointMinMaxY.x, _initialSpawnPointMinMaxY.y);
             transform.position = _bat_position;

@@ -106,8 +106,7 @@ public class CYTATECNotification : MonoBehaviour {
 		
 		helper.OpenPanelByID("Notification");
 
-		// Slots above the requested count are hidden, but slots at or below it are never set
-		// active again here, so a later dialog with more buttons keeps the earlier ones hidden.
+		// Slots above the requested count are hidden; the loop below shows the ones in use.
 		for(int i = maxButtons; i > numButtons; i--){
 			buttonList[i-1].SetActive(false);
 		}
@@ -126,6 +125,7 @@ public class CYTATECNotification : MonoBehaviour {
 		
 		for(int i = 0; i < numButtons; i++){
 			
+			buttonList[i].SetActive(true);
 			//send the color values to the listener, sets the enabled value of the button
 			noteList[i].SetProperties( buttonProperties[i].normal, buttonProperties[i].hover, buttonProperties[i].pressed, buttonProperties[i].disabled );
 			noteList[i].SetEnabled();
@@ -177,6 +177,7 @@ public class CYTATECNotification : MonoBehaviour {
 		
 		for(int i = 0; i < numButtons; i++){
 			
+			buttonList[i].SetActive(true);
 			//send the color values to the listener, sets the enabled value of the button
 			noteList[i].SetProperties( buttonProperties[i].normal, buttonProperties[i].hover, buttonProperties[i].pressed, buttonProperties[i].disabled );
 			noteList[i].SetEnabled();
@@ -228,6 +229,7 @@ public class CYTATECNotification : MonoBehaviour {
 		
 		for(int i = 0; i < buttonTitles.Length; i++){
 			
+			buttonList[i].SetActive(true);
 			//send the color values to the listener, sets the enabled value of the button
 			noteList[i].SetProperties( buttonColors[i,0], buttonColors[i,1], buttonColors[i,2], buttonColors[i,3] );
 			noteList[i].SetEnabled();

@@ -26,9 +26,8 @@ public class CYTATECNotificationButton : MonoBehaviour {
 		
 		buttonName = GetComponentInChildren<UILabel>();
 		buttonWidget = GetComponent<UIWidget>();
-		// Both lookups include the object itself, so labelWidth may resolve to this button's own
-		// widget rather than its label.
-		labelWidth = GetComponentInChildren<UIWidget>();
+		// The label's widget: GetComponentInChildren<UIWidget> would find the button's own first.
+		labelWidth = buttonName;
 		helper = UIHelper.Instance;
 		
 	}

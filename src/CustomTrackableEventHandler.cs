@@ -70,6 +70,16 @@ public class CustomTrackableEventHandler : DefaultTrackableEventHandler
             return;
         }
 
+        lastTrackable = currentTrackable;
+        currentTrackable = this;
+        if(moveChildren && lastTrackable != null && lastTrackable != currentTrackable){
+            MoveTrackableChildren();
+        }
+        if(OnTracking != null){
+            OnTracking(trackingID == lastTrackingID ? TrackingType.TrackableSame : TrackingType.TrackableChanged, this);
+        }
+        lastTrackingID = trackingID;
+
         base.OnTrackingFound();
         
         ScanFrame.Instance.Hide();
@@ -135,6 +145,7 @@ public class CustomTrackableEventHandler : DefaultTrackableEventHandler
         if(activeTrackableCount == 0 && scanframeEnabled){
             uiManager.HideExperienceUI();
             ScanFrame.Instance.Show();
+            currentTrackable = null;
         }
 
     }

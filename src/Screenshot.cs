@@ -112,6 +112,7 @@ public class Screenshot : MonoBehaviour {
 		private IEnumerator _TakeScreenshotAdvanced(ScreenshotParams param) {
 			
 			{
+				HideAllUIPanels(param.panel);
 				_watermarkPanel = param.panel;
 				_watermarkPanel.enabled = true;
 				_watermarkPanel.alpha = 1f;
@@ -139,8 +140,8 @@ public class Screenshot : MonoBehaviour {
 				
 				_watermarkPanel.alpha = 0f;
 				
-				// Tracking stays off from here until the image is accepted in _SaveImageToDisk. A
-				// rejected image leaves it off here.
+				// Tracking stays off from here until the image is accepted in _SaveImageToDisk or
+				// rejected in DiscardImage.
 				uiManager.EnableQCAR(false);
 				
 				Activity.Instance.Show("Processing Screenshot");
@@ -220,13 +221,11 @@ public class Screenshot : MonoBehaviour {
 			JPGEncoder encoder = new JPGEncoder(screenshot,80);
 			encoder.doEncoding();
 			
-			byte[] bytes = encoder.GetBytes();
-			
-			// GetBytes is called before this wait, so the bytes are taken before isDone turns
-			// true.
 			while (!encoder.isDone){
 				yield return null;
 			}
+			
+			byte[] bytes = encoder.GetBytes();
 			
 			Activity.Instance.Show("Saving Screenshot...");
 			
@@ -246,6 +245,8 @@ public class Screenshot : MonoBehaviour {
 			uiManager.EnableQCAR(true);
 			
 			uiManager.ShowExperienceUI();
+			
+			RestoreSavedPanels();
 			
 			uiManager.SetCaptureMode(false);
 			
@@ -269,7 +270,7 @@ public class Screenshot : MonoBehaviour {
 				
 				Debug.Log("External file location at: " + destination);
 				
-				CYTATECSocialAndroid.Instance.ShareToAndroid("Celebrating Batman's 75th Anniversary, with the Bat, himself!", destination);
+				CYTATECSocialAndroid.Instance.ShareToAndroid(shareMessage, destination);
 			}
 			
 			
@@ -282,6 +283,18 @@ public class Screenshot : MonoBehaviour {
 	#endregion
 	
 	#region Helpers
+	
+		private const string shareMessage = "Celebrating Batman's 75th Anniversary, with the Bat, himself!";
+	
+		private IEnumerator _AndroidFBShare() {
+			CYTATECSocialAndroid.Instance.ShareToFacebook(shareMessage, screenshotPath);
+			yield break;
+		}
+		
+		private IEnumerator _AndroidTwitterShare() {
+			CYTATECSocialAndroid.Instance.ShareToTwitter(shareMessage, screenshotPath);
+			yield break;
+		}
 	
 		private static readonly System.Random SingleRandom = new System.Random();
 	
@@ -355,6 +368,10 @@ public class Screenshot : MonoBehaviour {
 			Destroy(rawScreen);
 			
 			screenshot = null;
+			
+			uiManager.EnableQCAR(true);
+			
+			RestoreSavedPanels();
 			
 			Resources.UnloadUnusedAssets();
 		}

@@ -46,8 +46,8 @@ public class TrackingQueue : ScriptableObject {
 	//adds panels to open once a target is found
 	public void AddPanelsToOpenQueue(UIPanelAddon[] panels){
 	    openPanelsQueue.AddRange (panels);
-	    // Each call subscribes again, so repeated calls before a tracking event register the
-	    // handler more than once.
+	    // Removed first, so repeated calls before a tracking event register the handler once.
+	    CustomTrackableEventHandler.OnTracking -= OnTracking;
 	    CustomTrackableEventHandler.OnTracking += OnTracking;
 	}
 	
@@ -59,9 +59,10 @@ public class TrackingQueue : ScriptableObject {
 	
 	//sets what sendMessage to call once a target is found
 	public void AddMessageToSendMessageQueue(MessageQueue mq){
-	    // Only one message is held; a later call replaces the earlier one. It is sent only if
-	    // panels were also queued, since that alone subscribes the handler.
+	    // Only one message is held; a later call replaces the earlier one.
 	    sendMessageQueue = mq;
+	    CustomTrackableEventHandler.OnTracking -= OnTracking;
+	    CustomTrackableEventHandler.OnTracking += OnTracking;
 	}
 	
 	

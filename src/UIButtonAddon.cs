@@ -340,13 +340,12 @@ public class UIButtonAddon : MonoBehaviour {
 			
 			if (buttonType == ButtonType.Social) {
 				
-				// A new "SocialCallback" object is made on every click, even when the callback
-				// already exists.
-				GameObject callbackObject = new GameObject("SocialCallback"); // name the object.
-				
+				// The "SocialCallback" object that receives the native results is made once.
 				if(CYTATECSocialiOSCallback.Instance == null) {
+					GameObject callbackObject = new GameObject("SocialCallback"); // name the object.
 					
 					callbackObject.AddComponent<CYTATECSocialiOSCallback>();
+					callbackObject.AddComponent<CYTATECSocialAndroidCallback>();
 				}
 				
 				if (socialType == SocialType.Email) {
@@ -496,8 +495,7 @@ public class UIButtonAddon : MonoBehaviour {
 						anim.Play(_methodInvoke);
 					}
 					else {
-						// Searches this button's children, not gameObj's.
-						anim = (Animation)GetComponentInChildren<Animation>();
+						anim = (Animation)_gameObj.GetComponentInChildren<Animation>();
 						
 						if (anim) {
 							anim.Play(_methodInvoke);

@@ -167,7 +167,7 @@ public class UIHelper : MonoBehaviour {
 				"islocal", true,
 				"oncompletetarget", panel.gameObject,
 				"oncomplete", (System.Action<object>) (x => {
-								panel.gameObject.transform.position = startPos;
+								panel.gameObject.transform.localPosition = startPos;
 				})
 			));
 			break;
@@ -207,7 +207,7 @@ public class UIHelper : MonoBehaviour {
 				"islocal", true,
 				"oncompletetarget", panel.gameObject,
 				"oncomplete", (System.Action<object>) (x => {
-								panel.gameObject.transform.position = startPos;
+								panel.gameObject.transform.localPosition = startPos;
 				})
 			));
 			break;
