@@ -42,7 +42,7 @@ public class Scene
         UIManager ui = managers.AddComponent<UIManager>();
         Add("UIHelper", root).AddComponent<UIHelper>();
         Add("Screenshot", root).AddComponent<Screenshot>().uiManager = ui;
-        Add("SocialAndroid", root).AddComponent<CYTATECSocialAndroid>();
+        CYTATECSocialAndroid social = Add("SocialAndroid", root).AddComponent<CYTATECSocialAndroid>();
         RenderQueueSorter sorter = Add("RenderQueueSorter", root).AddComponent<RenderQueueSorter>();
         sorter.queueGroups = new[] {
             new RenderQueueSorter.QueueGroup { queue = 3000, materials = new[] { batMaterial } },
@@ -68,6 +68,7 @@ public class Scene
         // The AR scene: BatBoard carries Batman and the swarm; BatPanel the selfie.
         ui.arScene = Add("ARScene", root);
         GameObject boardTarget = Add("ImageTarget", ui.arScene);
+        boardTarget.transform.localPosition = new Vector3(0, 0, 300);
         boardTarget.AddComponent<ImageTargetBehaviour>().mTrackableName = "BatBoard";
         ui.arBatman = Add("ARBatman", boardTarget);
         ui.arBatman.AddComponent<Renderer>().sharedMaterial = new Material { name = "Batman" };
@@ -105,6 +106,7 @@ public class Scene
 
         // The UI: the instruction flow, the controls, and the panels the scripts open.
         GameObject uiRoot = Add("UI", root);
+        uiRoot.transform.localPosition = new Vector3(1000, 0, 0);
         ui.backgroundPanel = Panel("Background", uiRoot, 1f);
         ui.appInstructionPanel = Panel("AppInstructions", uiRoot, 1f);
         ui.vrInstructionsButton = Invoke("VRInstructionsButton", ui.appInstructionPanel, ui, "ContinueFromInstructions");
@@ -146,9 +148,9 @@ public class Scene
         Addon("RejectButton", preview, UIButtonAddon.ButtonType.Screenshot).screenshotHandler = UIButtonAddon.ScreenshotHandler.RejectScreenshot;
         foreach (UIButtonAddon.SocialType type in new[] { UIButtonAddon.SocialType.Facebook, UIButtonAddon.SocialType.Twitter })
         {
-            UIButtonAddon social = Addon(type + "Button", preview, UIButtonAddon.ButtonType.Social);
-            social.socialType = type;
-            social.socialMessage = "Bats over Gotham";
+            UIButtonAddon share = Addon(type + "Button", preview, UIButtonAddon.ButtonType.Social);
+            share.socialType = type;
+            share.socialMessage = "Bats over Gotham";
         }
 
         UIPanelAddon dialog = Panel("Notification", uiRoot, 0f, "Notification");
@@ -206,8 +208,8 @@ public class Scene
         UIButtonAddon pause = Addon("PauseButton", buttons, UIButtonAddon.ButtonType.Pause);
         UIButtonAddon check = Addon("TrackingCheckButton", buttons, UIButtonAddon.ButtonType.ForceTrackingCheck);
         check.panels = new[] { extra };
-        check.sendMessageMono = toast;
-        check.sendMessageMethod = "ShowNotification";
+        check.sendMessageMono = social;
+        check.sendMessageMethod = "ChooseImageFromCameraRoll";
         Addon("LoadLevelButton", buttons, UIButtonAddon.ButtonType.LoadLevel).loadLevel = "Gotham";
         UIButtonAddon move = Addon("AnimateButton", buttons, UIButtonAddon.ButtonType.Animate);
         move.gameObj = mover;
@@ -256,6 +258,7 @@ public class Scene
     {
         GameObject go = new GameObject(name);
         if (parent) go.transform.parent = parent.transform;
+        go.transform.localPosition = Vector3.zero;
         built[name] = go;
         return go;
     }
