@@ -104,6 +104,8 @@ public class Player
     static string Format(object value)
     {
         UnityEngine.Object o = value as UnityEngine.Object;
+        Texture2D texture = value as Texture2D;
+        if (texture) return texture.width + "x" + texture.height + " image, first pixel " + texture.GetPixels()[0];
         if ((object)o != null) return o ? o.name : "null";
         if (value is string || value == null) return value == null ? "null" : "\"" + value + "\"";
         if (!(value is IEnumerable)) return value.ToString();
