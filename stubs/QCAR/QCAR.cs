@@ -43,8 +43,8 @@ public class QCARBehaviour : MonoBehaviour
 
 public class CameraDevice
 {
-    public enum CameraDirection { CAMERA_DEFAULT, CAMERA_BACK, CAMERA_FRONT }
-    public enum CameraDeviceMode { MODE_DEFAULT, MODE_OPTIMIZE_SPEED, MODE_OPTIMIZE_QUALITY }
+    public enum CameraDirection { CAMERA_DEFAULT, CAMERA_BACK }
+    public enum CameraDeviceMode { MODE_DEFAULT }
 
     public const int FrameWidth = 640, FrameHeight = 480;
     static CameraDevice instance;

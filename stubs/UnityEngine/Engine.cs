@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         /// <summary>Game seconds a frame lasts at timeScale 1.</summary>
         public const float FrameTime = 0.02f;
-        public static int frameCount { get; private set; }
+        static int frameCount;
 
         internal static int generation;
         internal static readonly List<GameObject> objects = new List<GameObject>();

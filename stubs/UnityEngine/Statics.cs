@@ -16,7 +16,7 @@ namespace UnityEngine
         internal static void Reset() { now = 0; deltaTime = 0; timeScale = 1f; }
     }
 
-    public enum KeyCode { None, Escape, Space }
+    public enum KeyCode { Escape, Space }
 
     public static class Input
     {
