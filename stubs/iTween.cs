@@ -98,7 +98,6 @@ public class iTween : MonoBehaviour
         else Call("onupdate", from + (to - from) * e);
         if (t < 1f) return;
         Destroy(this);
-        enabled = false;
         Call("oncomplete", null);
     }
 

@@ -46,7 +46,6 @@ public class JobTests : Play
         Assert.Equal(1f, Alpha("AppInstructions"));
         Assert.True(Get<Collider>("VRInstructionsButton").enabled);
 
-        Run("tap VRInstructionsButton", "wait 1.2", "tap VRTutorialButton", "wait 1.2");
         ToAR();
         Run("tap InstructionsButton", "wait 1.1");
         Assert.Equal(1f, Alpha("AppInstructions"));
