@@ -37,6 +37,7 @@ public class Player
         if (words.Length == 0 || words[0].StartsWith("#")) return;
         string name = words.Length > 1 ? words[1] : "", rest = words.Length > 2 ? words[2] : null;
         GameObject go = Find(name);
+        if (!go && (words[0] == "drag" || words[0] == "send" || words[0] == "hover")) { Console.WriteLine(words[0] + ": no object is named " + name); return; }
         switch (words[0])
         {
             case "wait": Wait(Number(name)); return;
@@ -60,6 +61,7 @@ public class Player
                     if (target.TrackableName == name) target.inView = words[0] == "see";
                 break;
             case "send": go.SendMessage(rest.Split(' ')[0], rest.Contains(' ') ? rest.Substring(rest.IndexOf(' ') + 1) : null); break;
+            case "hover": go.SendMessage("OnHover", bool.Parse(rest), SendMessageOptions.DontRequireReceiver); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), name)); break;
             case "touch": Input.Touch(); break;
             case "gui": GUILayout.Click(line.Trim().Substring(4)); break;
@@ -67,7 +69,7 @@ public class Player
                 string[] rgb = line.Trim().Split(' ');
                 CameraDevice.Instance.Feed(new Color(Number(rgb[1]) / 255f, Number(rgb[2]) / 255f, Number(rgb[3]) / 255f));
                 break;
-            case "show": Console.Write(Show(go)); break;
+            case "show": Console.Write(Show(rest == null ? go : Find(name + " " + rest))); break;
             default: Console.WriteLine("unknown command: " + line); return;
         }
         Engine.Frame();
@@ -105,7 +107,9 @@ public class Player
     {
         UnityEngine.Object o = value as UnityEngine.Object;
         Texture2D texture = value as Texture2D;
+        Material material = value as Material;
         if (texture) return texture.width + "x" + texture.height + " image, first pixel " + texture.GetPixels()[0];
+        if (material) return material.name + " (" + material.color + ", queue " + material.renderQueue + ")";
         if ((object)o != null) return o ? o.name : "null";
         if (value is string || value == null) return value == null ? "null" : "\"" + value + "\"";
         if (!(value is IEnumerable)) return value.ToString();

@@ -111,9 +111,12 @@ public class Scene
         ui.appInstructionPanel = Panel("AppInstructions", uiRoot, 1f);
         ui.vrInstructionsButton = Invoke("VRInstructionsButton", ui.appInstructionPanel, ui, "ContinueFromInstructions");
         ui.arInstructionsButton = Invoke("ARInstructionsButton", ui.appInstructionPanel, ui, "ARTransitionOn");
-        ui.vrTutorialPanel = Panel("VRTutorial", uiRoot, 0f);
+        // The tutorials are plain panels: UIManager only fades their alpha.
+        ui.vrTutorialPanel = Add("VRTutorial", uiRoot).AddComponent<UIPanel>();
+        ui.vrTutorialPanel.alpha = 0f;
         ui.vrTutorialButton = Invoke("VRTutorialButton", ui.vrTutorialPanel, ui, "ContinueFromSecondTutorial");
-        ui.arTutorialPanel = Panel("ARTutorial", uiRoot, 0f);
+        ui.arTutorialPanel = Add("ARTutorial", uiRoot).AddComponent<UIPanel>();
+        ui.arTutorialPanel.alpha = 0f;
         ui.arTutorialButton = Invoke("ARTutorialButton", ui.arTutorialPanel, ui, "ARTransitionOff");
         ui.scanframePanel = Panel("ScanFrame", uiRoot, 0f);
         ui.scanframePanel.gameObject.AddComponent<ScanFrame>();
@@ -146,11 +149,13 @@ public class Scene
         preview.gameObject.AddComponent<PreviewScreenshot>().preview = Add("PreviewImage", preview.gameObject).AddComponent<UITexture>();
         Addon("AcceptButton", preview, UIButtonAddon.ButtonType.Screenshot).screenshotHandler = UIButtonAddon.ScreenshotHandler.AcceptScreenshot;
         Addon("RejectButton", preview, UIButtonAddon.ButtonType.Screenshot).screenshotHandler = UIButtonAddon.ScreenshotHandler.RejectScreenshot;
-        foreach (UIButtonAddon.SocialType type in new[] { UIButtonAddon.SocialType.Facebook, UIButtonAddon.SocialType.Twitter })
+        foreach (UIButtonAddon.SocialType type in new[] { UIButtonAddon.SocialType.Facebook, UIButtonAddon.SocialType.Twitter,
+            UIButtonAddon.SocialType.ShareSheet, UIButtonAddon.SocialType.Email })
         {
             UIButtonAddon share = Addon(type + "Button", preview, UIButtonAddon.ButtonType.Social);
             share.socialType = type;
             share.socialMessage = "Bats over Gotham";
+            share.socialEmailSubject = "The Bat & me";
         }
 
         UIPanelAddon dialog = Panel("Notification", uiRoot, 0f, "Notification");
@@ -159,7 +164,8 @@ public class Scene
         notification.title = "Bat-Signal";
         notification.message = "Gotham needs you.";
         notification.numButtons = 2;
-        notification.notificationObject = managers;
+        notification.notificationObject = Add("NotificationListener", root);
+        notification.notificationObject.AddComponent<NotificationListener>();
         notification.buttonProperties = new List<CYTATECNotiButtonProperties> {
             new CYTATECNotiButtonProperties { title = "Answer", normal = Color.white, hover = new Color(1, 1, 0), pressed = new Color(0.5f, 0.5f, 0) },
             new CYTATECNotiButtonProperties { title = "Ignore", normal = Color.white, hover = new Color(0.8f, 0.8f, 0.8f), pressed = new Color(0.4f, 0.4f, 0.4f) } };
@@ -204,6 +210,7 @@ public class Scene
         Animated(Addon("OpenAnimatedButton", buttons, UIButtonAddon.ButtonType.OpenPanels), extra, AnimateHelper.AnimProtocol.AnimateFrom);
         Animated(Addon("CloseAnimatedButton", buttons, UIButtonAddon.ButtonType.ClosePanels), extra, AnimateHelper.AnimProtocol.AnimateTo);
         UIButtonAddon webLink = Addon("WebLinkButton", buttons, UIButtonAddon.ButtonType.WebLink);
+        webLink.webLink = "https://gotham.example/bat-signal";
         Addon("DestroyButton", buttons, UIButtonAddon.ButtonType.DestroyGameObject).gameObj = this["Destroyable"];
         UIButtonAddon pause = Addon("PauseButton", buttons, UIButtonAddon.ButtonType.Pause);
         UIButtonAddon check = Addon("TrackingCheckButton", buttons, UIButtonAddon.ButtonType.ForceTrackingCheck);
@@ -317,4 +324,10 @@ public class Scene
         button.pos = new Vector3(0, 1, 0);
         button.animDist = 80f;
     }
+}
+
+/// <summary>The notification dialog's listener, the caller's part: logs the button clicked.</summary>
+public class NotificationListener : MonoBehaviour
+{
+    void NotificationClicked(int index) { Debug.Log("Notification button " + index + " clicked"); }
 }

@@ -288,7 +288,7 @@ public class UIButtonAddon : MonoBehaviour {
 			}
 			
 			if (buttonType == ButtonType.WebLink) {
-				Debug.Log("***** This needs to be setup for Android");
+				Application.OpenURL(webLink);
 			}
 			
 			// Without a mono nothing runs and no warning is logged.
@@ -349,7 +349,7 @@ public class UIButtonAddon : MonoBehaviour {
 				}
 				
 				if (socialType == SocialType.Email) {
-					
+					Application.OpenURL("mailto:?subject=" + System.Uri.EscapeDataString(socialEmailSubject) + "&body=" + System.Uri.EscapeDataString(socialMessage));
 				}
 				
 				if (socialType == SocialType.Facebook) {
@@ -361,7 +361,7 @@ public class UIButtonAddon : MonoBehaviour {
 				}
 				
 				if (socialType == SocialType.ShareSheet) {
-					
+					CYTATECSocialAndroid.Instance.ShareToAndroid(socialMessage, Screenshot.Instance.screenshotPath);
 				}
 		
 			}

@@ -26,6 +26,7 @@ public class JobTests : Play
         Run("tap VRInstructionsButton", "wait 1.2");
         Assert.Equal(0f, Alpha("AppInstructions"));
         Assert.Equal(1f, Alpha("VRTutorial"));
+        Assert.True(Get<UIPanel>("VRTutorial").enabled);
         Run("tap VRTutorialButton", "wait 1.2");
         Assert.Equal(0f, Alpha("VRTutorial"));
         Assert.Equal(0f, Alpha("Background"));
@@ -186,10 +187,12 @@ public class JobTests : Play
     [Fact]
     public void SharesTheScreenshotAndShowsEachResult()
     {
-        Run("tap ScreenshotButton", "wait 1.5", "tap FacebookButton", "tap TwitterButton");
+        Run("tap ScreenshotButton", "wait 1.5", "tap FacebookButton", "tap TwitterButton", "tap ShareSheetButton", "tap EmailButton");
         string path = Screenshot.Instance.screenshotPath;
         Assert.Equal(1, Logged("ShareHelper.shareToFacebook(com.unity3d.player.UnityPlayer.currentActivity, " + path + ")"));
         Assert.Equal(1, Logged("ShareHelper.shareToTwitter(com.unity3d.player.UnityPlayer.currentActivity, Bats over Gotham, " + path + ")"));
+        Assert.Equal(1, Logged("ShareHelper.shareImage(com.unity3d.player.UnityPlayer.currentActivity, Bats over Gotham, " + path + ")"));
+        Assert.Equal(1, Logged("Opening URL mailto:?subject=The%20Bat%20%26%20me&body=Bats%20over%20Gotham"));
         Assert.Single(Object.FindObjectsOfType<CYTATECSocialAndroidCallback>());
 
         Run("send SocialCallback SocialFacebookPostSuccess ok", "send SocialCallback SocialFacebookPostFail no network",
@@ -240,7 +243,7 @@ public class JobTests : Play
     public void TheOtherButtonKinds()
     {
         Run("tap WebLinkButton");
-        Assert.Equal(1, Logged("***** This needs to be setup for Android"));
+        Assert.Equal(1, Logged("Opening URL https://gotham.example/bat-signal"));
         Run("tap DestroyButton");
         Assert.False(player.Find("Destroyable"));
         Run("tap LoadLevelButton", "wait 1.1");
@@ -262,16 +265,9 @@ public class JobTests : Play
         Assert.Equal(0f, Alpha("Toast"));
     }
 
-    class Listener : MonoBehaviour
-    {
-        public int clicked;
-        void NotificationClicked(int index) { clicked = index; }
-    }
-
     [Fact]
     public void NotificationDialog()
     {
-        Listener listener = player.Find("UIManager").AddComponent<Listener>();
         Run("send Notification Trigger");
         Assert.Equal(1f, Alpha("Notification"));
         Assert.Equal("Bat-Signal", Get<UILabel>("Title").text);
@@ -285,14 +281,14 @@ public class JobTests : Play
         Assert.Equal(144, second.GetComponentInChildren<UILabel>().width);
         Assert.Equal("Ignore", second.GetComponentInChildren<UILabel>().text);
 
-        second.SendMessage("OnHover", true);
+        Run("hover NoteButton2 true");
         Assert.Equal(new Color(0.8f, 0.8f, 0.8f), second.GetComponent<UISprite>().color);
         second.SendMessage("OnPress", true);
         Assert.Equal(new Color(0.4f, 0.4f, 0.4f), second.GetComponent<UISprite>().color);
         Run("tap NoteButton2");
         Assert.Equal(Color.white, second.GetComponent<UISprite>().color);
         Assert.Equal(0f, Alpha("Notification"));
-        Assert.Equal(2, listener.clicked);
+        Assert.Equal(1, Logged("Notification button 2 clicked"));
     }
 
     [Fact]

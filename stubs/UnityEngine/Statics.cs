@@ -60,6 +60,8 @@ namespace UnityEngine
         public static bool quitRequested { get; private set; }
 
         public static void Quit() { quitRequested = true; }
+        /// <summary>Logs the URL: there is no browser or mail app here to open it.</summary>
+        public static void OpenURL(string url) { Debug.Log("Opening URL " + url); }
         /// <summary>Records the level asked for; no scene is loaded here.</summary>
         public static void LoadLevel(string name)
         {
