@@ -1,8 +1,8 @@
-// Replacement of the JPGEncoder script (not to be had here): encodes a texture as a JPEG on a
-// worker thread, handing the encoding to the StbImageWriteSharp package. The texture's pixels are
-// read when the encoder is made; the bytes are there once isDone is true.
+// Replacement of the JPGEncoder script (not to be had here): encodes a texture as a JPEG, handing
+// the encoding to the StbImageWriteSharp package. The texture's pixels are read when the encoder is
+// made; the bytes are there once isDone is true. The encoding runs at doEncoding, not on a worker
+// thread: the stand-in's frames don't keep real time, so a thread could outlast any game-time wait.
 using System.IO;
-using System.Threading;
 using StbImageWriteSharp;
 using UnityEngine;
 
@@ -11,7 +11,7 @@ public class JPGEncoder
     readonly byte[] pixels;
     readonly int width, height, quality;
     byte[] bytes = new byte[0];
-    volatile bool done;
+    bool done;
 
     public JPGEncoder(Texture2D texture, float quality)
     {
@@ -25,13 +25,10 @@ public class JPGEncoder
 
     public void doEncoding()
     {
-        new Thread(() =>
-        {
-            MemoryStream stream = new MemoryStream();
-            new ImageWriter().WriteJpg(pixels, width, height, ColorComponents.RedGreenBlue, stream, quality);
-            bytes = stream.ToArray();
-            done = true;
-        }).Start();
+        MemoryStream stream = new MemoryStream();
+        new ImageWriter().WriteJpg(pixels, width, height, ColorComponents.RedGreenBlue, stream, quality);
+        bytes = stream.ToArray();
+        done = true;
     }
 
     public byte[] GetBytes() { return bytes; }
