@@ -36,8 +36,10 @@ public class BatMovement : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        // Picks a first waypoint before the spawn position is set, so the first dive check
-        // measures from the prefab's position.
+        // The base height is read before the first waypoint, which is measured from it; the
+        // waypoint is picked before the spawn position is set, so a first dive starts from the
+        // prefab's position.
+        _Yposition = this.transform.position.y;
         Wander ();
 
 	    Transform _continent = null;
@@ -50,7 +52,6 @@ public class BatMovement : MonoBehaviour {
             Debug.LogWarning("Image target link is set to: "+_linkToImageTarget +"; Please set this value to true in the BatMovement.cs and be sure to assign the image target to the BatSpawnManager");
         }
 
-        _Yposition = this.transform.position.y;
 		float _bat_scale = Random.Range (_minScale, _maxScale);
 		this.transform.localScale = new Vector3 (_bat_scale,_bat_scale,_bat_scale);
 

@@ -13,7 +13,7 @@ public class CYTATECCameraLuminanceDetection : MonoBehaviour, ITrackerEventHandl
 	private float luminanceCheckInterval;
 	private float nextCheckTime;
 	
-	private Image.PIXEL_FORMAT pixelFormat = Image.PIXEL_FORMAT.RGB565;
+	private Image.PIXEL_FORMAT pixelFormat = Image.PIXEL_FORMAT.RGB888;
 	private float newLuminance;
 	
 	//properties
@@ -46,15 +46,15 @@ public class CYTATECCameraLuminanceDetection : MonoBehaviour, ITrackerEventHandl
 			if(colorcam != null) {
 				// loop through pixel array 
 				int arrayMax = 1024 * 100;
+				newLuminance = 0;
 				// The loop covers a fixed 102400 bytes, three at a time, as RGB, using luma
 				// weights 0.299, 0.587 and 0.114.
 				for (int i = 0; i < arrayMax; i += 3)
 				{
 					newLuminance += colorcam.Pixels[i] * 0.299f + colorcam.Pixels[i + 1] * 0.587f + colorcam.Pixels[i + 2] * 0.114f;
 				}
-				// The sum is divided by the full pixel count and by 255, and the previous value is
-				// carried into the new sum.
-				newLuminance /= colorcam.Width * colorcam.Height;
+				// The sum is divided by the number of pixels read and by 255.
+				newLuminance /= (arrayMax + 2) / 3;
 				newLuminance /= 255.0f;
 				
 				Debug.Log("Total Luminance: "+newLuminance);

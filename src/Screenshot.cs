@@ -118,7 +118,8 @@ public class Screenshot : MonoBehaviour {
 				_watermarkPanel.alpha = 1f;
 				
 				// Sets _screenshotName to "/screenshot_" plus three letters A to Z, giving 17,576
-				// possible names. Two captures can get the same name.
+				// possible names. Two captures can get the same name; the save draws again when
+				// the gallery folder already holds it.
 				GenerateStringNotThreadSafe(3);
 				screenshotPath = Application.persistentDataPath + _screenshotName + ".jpg";
 				
@@ -254,6 +255,12 @@ public class Screenshot : MonoBehaviour {
 			
 			string directory = "/sdcard/Pictures/Screenshots";
 			
+			// File.Move refuses an existing destination, so a name already in the gallery folder
+			// is drawn again and no saved picture is overwritten.
+			while (File.Exists(directory + _screenshotName + ".jpg")) {
+				GenerateStringNotThreadSafe(3);
+			}
+			
 			// _screenshotName begins with "/", so this becomes
 			// "/sdcard/Pictures/Screenshots/screenshot_XYZ.jpg".
 			string destination = directory + _screenshotName + ".jpg";
@@ -264,8 +271,6 @@ public class Screenshot : MonoBehaviour {
 					Directory.CreateDirectory(directory);	
 				}
 					
-				// File.Move throws if destination already exists, which happens when a random name
-				// repeats.
 				File.Move(screenshotPath, destination);		
 				
 				Debug.Log("External file location at: " + destination);

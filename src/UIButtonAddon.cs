@@ -402,11 +402,16 @@ public class UIButtonAddon : MonoBehaviour {
 			if (buttonType == ButtonType.LoadLevel) {
 			
 				if (!string.IsNullOrEmpty(_loadLevel)) {
-					// FindObjectOfType returns null when the scene has no LevelLoadFade, and the
-					// next line then throws.
+					// FindObjectOfType returns null when the scene has no LevelLoadFade; the level
+					// is then loaded without a fade.
 					LevelLoadFade fade = (LevelLoadFade)FindObjectOfType(typeof(LevelLoadFade));
 					
-					fade.FadeAndLoadLevel(_loadLevel, _loadLevelFadeSeconds);
+					if (fade) {
+						fade.FadeAndLoadLevel(_loadLevel, _loadLevelFadeSeconds);
+					}
+					else {
+						Application.LoadLevel(_loadLevel);
+					}
 				} 
 				else {
 					Debug.Log("You need to assign a level name to " + transform.name);
@@ -526,10 +531,9 @@ public class UIButtonAddon : MonoBehaviour {
 	#region Coroutines
 		
 		/// <summary>
-		/// Static, so once any one-shot button fires, SendMessage is skipped by every button until
-		/// the app restarts.
+		/// Per button, so once a one-shot button fires, only that button skips its SendMessage.
 		/// </summary>
-		private static bool _sendMessageHasFiredOneShot = false;
+		private bool _sendMessageHasFiredOneShot = false;
 		
 		/// <summary>
 		/// Checks to see if a Unity Marker is found in the view - if not, we add a message to the queue

@@ -155,7 +155,12 @@ public class JobTests : Play
         Texture2D shot = Get<UITexture>("PreviewImage").mainTexture;
         Assert.All(shot.GetPixels(), c => Assert.Equal(new[] { 200 / 255f, 30 / 255f, 30 / 255f }, new[] { c.r, c.g, c.b }));
 
+        string taken = "/sdcard/Pictures/Screenshots" + Screenshot.Instance.screenshotName + ".jpg";
+        Directory.CreateDirectory("/sdcard/Pictures/Screenshots");
+        File.WriteAllBytes(taken, new byte[] { 1 });
         Run("tap AcceptButton", "wait 2");
+        Assert.Equal(new byte[] { 1 }, File.ReadAllBytes(taken));
+        File.Delete(taken);
         string path = "/sdcard/Pictures/Screenshots" + Screenshot.Instance.screenshotName + ".jpg";
         Assert.Equal(1, Logged("shareImage(com.unity3d.player.UnityPlayer.currentActivity, Celebrating Batman's 75th Anniversary, with the Bat, himself!, " + path + ")"));
         ImageResult image = ImageResult.FromMemory(File.ReadAllBytes(path), ColorComponents.RedGreenBlue);
@@ -237,6 +242,11 @@ public class JobTests : Play
         Assert.Equal(1f, extra.alpha);
         Run("send UIHelper ClosePanelByID Extra");
         Assert.Equal(0f, extra.alpha);
+
+        Get<UIButtonAddon>("OpenAnimatedButton").animProtocol = AnimateHelper.AnimProtocol.AnimateTo;
+        Run("tap OpenAnimatedButton", "wait 0.6");
+        Assert.Equal(1f, extra.alpha);
+        Assert.Equal(Vector3.zero, extra.transform.localPosition);
     }
 
     [Fact]
@@ -323,11 +333,10 @@ public class JobTests : Play
     public void LightFollowsTheCameraBrightness()
     {
         ToAR();
-        Run("camera 255 255 255", "wait 6");
-        // The code sums 34134 RGB triples of the frame's bytes (all 255) over 640 x 480 pixels.
-        float luminance = 34134 * 255f / (640 * 480) / 255f;
-        Assert.Equal(luminance * 10f, Get<Light>("Light").intensity, 2);
-        Assert.Equal(luminance * 10f * 0.8f, Get<Light>("Light").shadowStrength, 2);
+        Run("camera 255 0 0", "wait 6", "wait 4");
+        // Red alone has the luma weight 0.299, over the pixels read, check after check.
+        Assert.Equal(2.99f, Get<Light>("Light").intensity, 2);
+        Assert.Equal(2.99f * 0.8f, Get<Light>("Light").shadowStrength, 2);
         Run("camera 0 0 0", "wait 6");
         Assert.Equal(0f, Get<Light>("Light").intensity, 2);
     }

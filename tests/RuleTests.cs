@@ -46,6 +46,20 @@ public class RuleTests : Play
     }
 
     [Fact]
+    public void AOneShotTrackingCheckStopsOnlyItsOwnMessage()
+    {
+        UIButtonAddon oneShot = Get<UIButtonAddon>("TrackingCheckButton");
+        GameObject other = (GameObject)Object.Instantiate(oneShot.gameObject);
+        oneShot.sendMessageOneShot = true;
+        ToAR();
+        Run("see BatBoard", "tap TrackingCheckButton", "wait 0.1", "tap TrackingCheckButton", "wait 0.1");
+        Assert.Equal(1, Logged("chooseImageFromCameraRoll"));
+        other.SendMessage("OnClick");
+        Run("wait 0.1");
+        Assert.Equal(2, Logged("chooseImageFromCameraRoll"));
+    }
+
+    [Fact]
     public void ChildrenMoveToANewTarget()
     {
         CustomTrackableEventHandler.moveChildren = true;

@@ -115,25 +115,20 @@ public class CameraDevice
 
 public class Image
 {
-    public enum PIXEL_FORMAT { RGB565 }
+    public enum PIXEL_FORMAT { RGB888 }
 
     public byte[] Pixels { get; private set; }
     public int Width { get; private set; }
     public int Height { get; private set; }
 
-    /// <summary>A frame of one colour; RGB565 holds a pixel in two bytes, low byte first.</summary>
+    /// <summary>A frame of one colour; RGB888 holds a pixel in three bytes, red first.</summary>
     internal Image(PIXEL_FORMAT format, Color color, int width, int height)
     {
         Width = width;
         Height = height;
-        int r = (int)(Mathf.Clamp01(color.r) * 31 + 0.5f), g = (int)(Mathf.Clamp01(color.g) * 63 + 0.5f), b = (int)(Mathf.Clamp01(color.b) * 31 + 0.5f);
-        int pixel = (r << 11) | (g << 5) | b;
-        Pixels = new byte[width * height * 2];
-        for (int i = 0; i < Pixels.Length; i += 2)
-        {
-            Pixels[i] = (byte)(pixel & 0xFF);
-            Pixels[i + 1] = (byte)(pixel >> 8);
-        }
+        byte[] rgb = { (byte)(Mathf.Clamp01(color.r) * 255 + 0.5f), (byte)(Mathf.Clamp01(color.g) * 255 + 0.5f), (byte)(Mathf.Clamp01(color.b) * 255 + 0.5f) };
+        Pixels = new byte[width * height * 3];
+        for (int i = 0; i < Pixels.Length; i++) Pixels[i] = rgb[i % 3];
     }
 }
 
