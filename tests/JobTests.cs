@@ -333,7 +333,7 @@ public class JobTests : Play
     public void LightFollowsTheCameraBrightness()
     {
         ToAR();
-        Run("camera 255 0 0", "wait 6", "wait 4");
+        Run("camera 255 0 0", "wait 10");
         // Red alone has the luma weight 0.299, over the pixels read, check after check.
         Assert.Equal(2.99f, Get<Light>("Light").intensity, 2);
         Assert.Equal(2.99f * 0.8f, Get<Light>("Light").shadowStrength, 2);
