@@ -42,10 +42,10 @@ public class BatMovement : MonoBehaviour {
         _Yposition = this.transform.position.y;
         Wander ();
 
-	    Transform _continent = null;
+	    Transform _imageTarget = null;
 
 		if(_linkToImageTarget){
-			_continent = (Transform)GameObject.Find("ImageTarget").GetComponent<Transform> ();
+			_imageTarget = (Transform)GameObject.Find("ImageTarget").GetComponent<Transform> ();
         }
         else
         {
@@ -57,11 +57,11 @@ public class BatMovement : MonoBehaviour {
 
         Vector3 _bat_position;
 
-        if (_continent)
+        if (_imageTarget)
         {
             Debug.Log("Image Target detected, spawning bats relative to it");
             // Spawns at _initialSpawnPoint from the image target, with a random height.
-            _bat_position = _continent.position + _initialSpawnPoint;
+            _bat_position = _imageTarget.position + _initialSpawnPoint;
             
             _bat_position.y = Random.Range(_initialSpawnPointMinMaxY.x, _initialSpawnPointMinMaxY.y);
             transform.position = _bat_position;

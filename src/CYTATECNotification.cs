@@ -143,7 +143,7 @@ public class CYTATECNotification : MonoBehaviour {
 			
 			double width2 = noteList[i].buttonWidget.width * 0.85;
 			
-			noteList[i].labelWidth.width = (int)width2;
+			noteList[i].labelWidget.width = (int)width2;
 
 			buttonList[i].name = buttonProperties[i].title+" Button";
 
@@ -192,7 +192,7 @@ public class CYTATECNotification : MonoBehaviour {
 			
 			double width2 = noteList[i].buttonWidget.width * 0.85;
 			
-			noteList[i].labelWidth.width = (int)width2;
+			noteList[i].labelWidget.width = (int)width2;
 
 			buttonList[i].name = buttonProperties[i].title+" Button";
 
@@ -244,7 +244,7 @@ public class CYTATECNotification : MonoBehaviour {
 			
 			double width2 = noteList[i].buttonWidget.width * 0.85;
 			
-			noteList[i].labelWidth.width = (int)width2;
+			noteList[i].labelWidget.width = (int)width2;
 
 			buttonList[i].name = buttonTitles[i]+" Button";
 

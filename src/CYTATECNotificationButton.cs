@@ -10,7 +10,7 @@ public class CYTATECNotificationButton : MonoBehaviour {
 	
 	public UILabel buttonName { get; set; }
 	public UIWidget buttonWidget { get; set; }
-	public UIWidget labelWidth { get; set; }
+	public UIWidget labelWidget { get; set; }
 	
 	//set this to the object that wants the event triggered (sends message of NotificationClicked)
 	public GameObject eventListener;
@@ -27,7 +27,7 @@ public class CYTATECNotificationButton : MonoBehaviour {
 		buttonName = GetComponentInChildren<UILabel>();
 		buttonWidget = GetComponent<UIWidget>();
 		// The label's widget: GetComponentInChildren<UIWidget> would find the button's own first.
-		labelWidth = buttonName;
+		labelWidget = buttonName;
 		helper = UIHelper.Instance;
 		
 	}

@@ -131,13 +131,13 @@ public class CustomTrackableEventHandler : DefaultTrackableEventHandler
         }
 
         stateManager = TrackerManager.Instance.GetStateManager();
-        IEnumerable<TrackableBehaviour> fac = stateManager.GetActiveTrackableBehaviours();
+        IEnumerable<TrackableBehaviour> activeTrackables = stateManager.GetActiveTrackableBehaviours();
         
         // The enumerable is only counted, so a single pass gives the number of trackables still
         // active.
         int activeTrackableCount = 0;
         
-        foreach(TrackableBehaviour t in fac){
+        foreach(TrackableBehaviour t in activeTrackables){
             activeTrackableCount ++;
         }
         

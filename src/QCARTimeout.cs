@@ -44,7 +44,7 @@ public class QCARTimeout : MonoBehaviour {
 	    if(enableTimeout){
 		    // sm is only set when the timeout is enabled; Update reads it under the same
 		    // condition.
-		    StartCoroutine(_CQARTimeout());
+		    StartCoroutine(_QCARTimeout());
 		    sm = TrackerManager.Instance.GetStateManager();
 		}
 	}
@@ -96,7 +96,7 @@ public class QCARTimeout : MonoBehaviour {
 	}
 	
 	// Used to sometimes check if the application is idle, if the timer exceeds the timeout time, disable QCAR
-	IEnumerator _CQARTimeout()
+	IEnumerator _QCARTimeout()
 	{
 		while(true)
 		{
