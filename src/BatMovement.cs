@@ -45,7 +45,7 @@ public class BatMovement : MonoBehaviour {
 	    Transform _imageTarget = null;
 
 		if(_linkToImageTarget){
-			_imageTarget = (Transform)GameObject.Find("ImageTarget").GetComponent<Transform> ();
+			_imageTarget = GameObject.Find("ImageTarget").GetComponent<Transform> ();
         }
         else
         {
@@ -69,8 +69,6 @@ public class BatMovement : MonoBehaviour {
         else
         {
             Debug.LogWarning("No Image Target assigned to BatMovement script!");
-            _bat_position = this.transform.position;
-            
             // This path reads transform.parent, so the bat needs a parent; BatSpawner always
             // assigns one.
             _bat_position = Random.insideUnitSphere * _spawnSphere + transform.parent.transform.position;

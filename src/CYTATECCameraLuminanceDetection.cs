@@ -40,8 +40,7 @@ public class CYTATECCameraLuminanceDetection : MonoBehaviour, ITrackerEventHandl
 
 		if( nextCheckTime <= Time.time){
 			//get the color of the camera texture - this returns an RGB result
-			CameraDevice cam = CameraDevice.Instance;
-			Image colorcam = cam.GetCameraImage(pixelFormat);
+			Image colorcam = CameraDevice.Instance.GetCameraImage(pixelFormat);
 			
 			if(colorcam != null) {
 				// loop through pixel array 

@@ -137,13 +137,9 @@ public class CYTATECNotification : MonoBehaviour {
 			
 			// Each button takes 85% of its cell and its label 85% of the button: 133 gives 113,
 			// then 96.
-			double width1 = buttonGrid.cellWidth * 0.85;
+			noteList[i].buttonWidget.width = (int)(buttonGrid.cellWidth * 0.85);
 			
-			noteList[i].buttonWidget.width = (int)width1;
-			
-			double width2 = noteList[i].buttonWidget.width * 0.85;
-			
-			noteList[i].labelWidget.width = (int)width2;
+			noteList[i].labelWidget.width = (int)(noteList[i].buttonWidget.width * 0.85);
 
 			buttonList[i].name = buttonProperties[i].title+" Button";
 
@@ -186,13 +182,9 @@ public class CYTATECNotification : MonoBehaviour {
 			noteList[i].setButtonValue( i+1 );
 			noteList[i].setGameObject(obj);
 			
-			double width1 = buttonGrid.cellWidth * 0.85;
+			noteList[i].buttonWidget.width = (int)(buttonGrid.cellWidth * 0.85);
 			
-			noteList[i].buttonWidget.width = (int)width1;
-			
-			double width2 = noteList[i].buttonWidget.width * 0.85;
-			
-			noteList[i].labelWidget.width = (int)width2;
+			noteList[i].labelWidget.width = (int)(noteList[i].buttonWidget.width * 0.85);
 
 			buttonList[i].name = buttonProperties[i].title+" Button";
 
@@ -238,13 +230,9 @@ public class CYTATECNotification : MonoBehaviour {
 			noteList[i].setButtonValue( i+1 );
 			noteList[i].setGameObject(obj);
 			
-			double width1 = buttonGrid.cellWidth * 0.85;
+			noteList[i].buttonWidget.width = (int)(buttonGrid.cellWidth * 0.85);
 			
-			noteList[i].buttonWidget.width = (int)width1;
-			
-			double width2 = noteList[i].buttonWidget.width * 0.85;
-			
-			noteList[i].labelWidget.width = (int)width2;
+			noteList[i].labelWidget.width = (int)(noteList[i].buttonWidget.width * 0.85);
 
 			buttonList[i].name = buttonTitles[i]+" Button";
 

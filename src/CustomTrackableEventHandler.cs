@@ -89,14 +89,12 @@ public class CustomTrackableEventHandler : DefaultTrackableEventHandler
         //flies batman in for the AR object animation
         if(arBatman && !hasLanded){
         
-            AnimationManager animMan = arBatman.GetComponent<AnimationManager>();
-            animMan.AREntrance();
+            arBatman.GetComponent<AnimationManager>().AREntrance();
             hasLanded = true;
         
         }
 
-        TrackableBehaviour tb = this.GetComponent<TrackableBehaviour>();
-        string trackableName = tb.TrackableName;
+        string trackableName = GetComponent<TrackableBehaviour>().TrackableName;
 
         // Setup depends on the exact trackable name; in VR mode neither AR setup runs.
         if(trackableName.Equals("BatPanel") && !uiManager.isVRMode)

@@ -500,7 +500,7 @@ public class UIButtonAddon : MonoBehaviour {
 						anim.Play(_methodInvoke);
 					}
 					else {
-						anim = (Animation)_gameObj.GetComponentInChildren<Animation>();
+						anim = _gameObj.GetComponentInChildren<Animation>();
 						
 						if (anim) {
 							anim.Play(_methodInvoke);
@@ -720,11 +720,11 @@ public class UIButtonAddon : MonoBehaviour {
 			_isEnabled = false;
 			
 			foreach(UISprite sprite in _childSprites) {
-				sprite.alpha = .5f;	
+				sprite.alpha = _childDisabledAlpha;	
 			}
 			
 			foreach(UILabel label in _childLabels) {
-				label.alpha	= .5f;
+				label.alpha = _childDisabledAlpha;
 			}
 		}
 		
